@@ -1,0 +1,7 @@
+namespace ResXer {
+    /// <summary>
+    /// Interaktionslogik für "App.xaml"
+    /// </summary>
+    public partial class App : System.Windows.Application {
+    }
+}
