@@ -70,7 +70,7 @@ namespace ResXer.Helpers {
                 if (item is ResXReferencedBitmapItem) {
                     // referenzierte Grafiken
                     dataNode = new ResXDataNode(
-                       item.Key, new ResXFileRef(item.Value, typeof(Bitmap).Name));
+                       item.Key, new ResXFileRef(item.Value, typeof(Bitmap).AssemblyQualifiedName));
                 }
                 else if (item is ResXEmbeddedBitmapItem) {
                     // eingebettete Grafiken

@@ -1,0 +1,7 @@
+namespace ResXer.Entities {
+    /// <summary>
+    /// Referenzierte Grafik: Value ist der Pfad der Bilddatei.
+    /// </summary>
+    internal class ResXReferencedBitmapItem : ResXItem {
+    }
+}
