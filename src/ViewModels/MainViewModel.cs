@@ -237,7 +237,8 @@ namespace ResXer.ViewModels {
                 var result = saveFileDialog.ShowDialog();
                 if ((result ?? false) && !string.IsNullOrWhiteSpace(saveFileDialog.FileName)) {
                     CurrentViewModel.FullFileName = saveFileDialog.FileName;
-                    SaveCommand.Execute(null);
+                    ResourceFileHelper.WriteResourceFile(CurrentViewModel.Items, CurrentViewModel.FullFileName);
+                    setRecentFile(CurrentViewModel.FullFileName);
                 }
                 else {
                     return false;

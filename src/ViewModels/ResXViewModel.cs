@@ -48,6 +48,10 @@ namespace ResXer.ViewModels {
             Items.Removing += (o, e) => {
                 HasChanges = true;
             };
+            // jede Änderung, jedes Hinzufügen und Entfernen eines Eintrags
+            Items.ListChanged += (o, e) => {
+                HasChanges = true;
+            };
             HasChanges = false;
         }
 
