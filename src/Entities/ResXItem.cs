@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Resources;
 
 namespace ResXer.Entities {
     /// <summary>
@@ -16,8 +17,19 @@ namespace ResXer.Entities {
         string value = "";
         public string Value {
             get { return value; }
-            set { setField(ref this.value, value, "Value"); }
+            set {
+                // ein geänderter Wert wird als Text gespeichert
+                if (this.value != value) {
+                    DataNode = null;
+                }
+                setField(ref this.value, value, "Value");
+            }
         }
+
+        /// <summary>
+        /// Gelesener Eintrag, der unverändert gespeichert wird, solange sich der Wert nicht ändert.
+        /// </summary>
+        public ResXDataNode DataNode { get; set; }
 
         string comment;
         public string Comment {

@@ -27,7 +27,7 @@ namespace ResXer.Helpers {
                 var dataNode = (ResXDataNode)enumerator.Value;
                 ResXItem item = null;
 
-                if (dataNode.GetValue((ITypeResolutionService)null).ToString() == "System.Drawing.Bitmap") {
+                if (Convert.ToString(dataNode.GetValue((ITypeResolutionService)null)) == "System.Drawing.Bitmap") {
                     if (dataNode.FileRef != null) {
                         // referenzierte Grafiken
                         item = new ResXReferencedBitmapItem();
@@ -41,7 +41,8 @@ namespace ResXer.Helpers {
                 }
                 else {
                     item = new ResXItem();
-                    item.Value = dataNode.GetValue((ITypeResolutionService)null).ToString();
+                    item.Value = Convert.ToString(dataNode.GetValue((ITypeResolutionService)null));
+                    item.DataNode = dataNode;
                 }
 
                 // Text-Eintrag
@@ -49,6 +50,7 @@ namespace ResXer.Helpers {
                 item.Comment = !String.IsNullOrEmpty(dataNode.Comment) ? dataNode.Comment : "";
                 list.Add(item);
             }
+            resxReader.Close();
 
             return list;
         }
@@ -62,33 +64,39 @@ namespace ResXer.Helpers {
             }
 
             // write file
-            var resx = new ResXResourceWriter(fileName);
+            using (var resx = new ResXResourceWriter(fileName)) {
 
-            ResXDataNode dataNode;
-            foreach (var item in items) {
+                ResXDataNode dataNode;
+                foreach (var item in items) {
 
-                if (item is ResXReferencedBitmapItem) {
-                    // referenzierte Grafiken
-                    dataNode = new ResXDataNode(
-                       item.Key, new ResXFileRef(item.Value, typeof(Bitmap).AssemblyQualifiedName));
-                }
-                else if (item is ResXEmbeddedBitmapItem) {
-                    // eingebettete Grafiken
-                    dataNode = new ResXDataNode(
-                       item.Key, (item as ResXEmbeddedBitmapItem).Bitmap);
-                }
-                else {
-                    dataNode = new ResXDataNode(
-                       item.Key, item.Value);
+                    if (item is ResXReferencedBitmapItem) {
+                        // referenzierte Grafiken
+                        dataNode = new ResXDataNode(
+                           item.Key, new ResXFileRef(item.Value, typeof(Bitmap).AssemblyQualifiedName));
+                    }
+                    else if (item is ResXEmbeddedBitmapItem) {
+                        // eingebettete Grafiken
+                        dataNode = new ResXDataNode(
+                           item.Key, (item as ResXEmbeddedBitmapItem).Bitmap);
+                    }
+                    else if (item.DataNode != null) {
+                        // unveränderte Einträge (Zahlen, Icons, Byte-Arrays, Dateiverweise) wie gelesen
+                        dataNode = item.DataNode;
+                        dataNode.Name = item.Key;
+                    }
+                    else {
+                        dataNode = new ResXDataNode(
+                           item.Key, item.Value);
+                    }
+
+                    dataNode.Comment = item.Comment;
+                    resx.AddResource(dataNode);
                 }
 
-                dataNode.Comment = item.Comment;
-                resx.AddResource(dataNode);
+                // write file
+                resx.Generate();
+                resx.Close();
             }
-
-            // write file
-            resx.Generate();
-            resx.Close();
         }
     }
 }

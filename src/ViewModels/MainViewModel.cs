@@ -143,7 +143,7 @@ namespace ResXer.ViewModels {
             if (CurrentViewModel.HasChanges) {
                 if (saveCommandCanExecute) {
                     var result = Xceed.Wpf.Toolkit.MessageBox.Show(Resources.SaveChanges, Resources.Question, MessageBoxButton.YesNo, MessageBoxImage.Question);
-                    if (result == MessageBoxResult.Yes && saveCommandExecute()) {
+                    if ((result == MessageBoxResult.Yes && saveCommandExecute()) || result == MessageBoxResult.No) {
                         ViewModels.Remove(CurrentViewModel);
                     }
                 }
@@ -347,7 +347,8 @@ namespace ResXer.ViewModels {
                                         vm2.Items.Add(new ResXItem {
                                             Key = item.Key,
                                             Value = item.Value,
-                                            Comment = item.Comment
+                                            Comment = item.Comment,
+                                            DataNode = item.DataNode
                                         });
                                     }
                                 }

@@ -1,7 +1,9 @@
+using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Resources;
 using ResXer.Entities;
 using ResXer.Helpers;
 using Xunit;
@@ -37,6 +39,23 @@ namespace ResXer.Tests {
             var icon = Assert.IsType<ResXEmbeddedBitmapItem>(items["Icon"]);
             Assert.Equal(new Size(3, 5), icon.Bitmap.Size);
             Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void SavingKeepsOtherResourcesAsTheyWere() {
+            var fileName = Path.GetTempFileName();
+            using (var writer = new ResXResourceWriter(fileName)) {
+                writer.AddResource("Data", new byte[] { 1, 2, 3 });
+                writer.AddResource("Number", 42);
+            }
+
+            ResourceFileHelper.WriteResourceFile(ResourceFileHelper.ReadResourceFile(fileName), fileName);
+            using (var reader = new ResXResourceReader(fileName)) {
+                var values = reader.Cast<DictionaryEntry>().ToDictionary(x => (string)x.Key, x => x.Value);
+                Assert.Equal(new byte[] { 1, 2, 3 }, values["Data"]);
+                Assert.Equal(42, values["Number"]);
+            }
+            File.Delete(fileName);
         }
     }
 }
