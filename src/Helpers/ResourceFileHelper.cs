@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.IO;
-using System.Reflection;
 using System.Resources;
 using ResXer.Entities;
 
@@ -19,8 +18,6 @@ namespace ResXer.Helpers {
             resxReader.BasePath = Path.GetDirectoryName(fileName);
             resxReader.UseResXDataNodes = true;
             var enumerator = resxReader.GetEnumerator();
-
-            var bitmapAssembly = new AssemblyName(typeof(Bitmap).Assembly.FullName);
 
             while (enumerator.MoveNext()) {
 
