@@ -75,7 +75,7 @@ namespace ResXer.ViewModels {
         }
 
         private void openCommandExecute(object param) {
-            var fileName = (string)null;
+            string fileName = null;
 
             // Datei angegeben ?
             if (param != null) {
