@@ -156,7 +156,6 @@ namespace ResXer.ViewModels {
                     HasErrors = true;
                     Errors = Resources.KeyMissing;
                     ErrorItem = item;
-                    HasErrors = true;
                     return;
                 }
 
@@ -165,7 +164,6 @@ namespace ResXer.ViewModels {
                     HasErrors = true;
                     Errors = Resources.KeyDuplicate;
                     ErrorItem = item;
-                    HasErrors = true;
                     return;
                 }
             }
